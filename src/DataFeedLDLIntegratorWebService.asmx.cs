@@ -37,7 +37,7 @@ namespace PushRelayWebservice {
 			TraceWrapper.TraceInfo("Got push for Datafeed Id: "+datafeedId+" and Message Id: "+messageId);
 
 			//Saving push
-			string filename=FileOperations.saveXMLDataTodisk(xmlDataFeed);
+			string filename=FileOperations.writePushTodisk(eventIdArray,datafeedId, xmlDataFeed,messageId);
 
 			//Saving push as html form
 			HTMLOperations.savePushAsForm(filename,eventIdArray,datafeedId, xmlDataFeed, messageId);
@@ -62,7 +62,7 @@ namespace PushRelayWebservice {
 
 		[WebMethod]
 		public string IntegrateDataFeedForEvent(Int32 eventId, Int32 datafeedId, String xmlDataFeed, string messageId, string expiredItemList) {
-			return "";
+			return IntegrateDataFeedForEvents(new int[1]{eventId},datafeedId, xmlDataFeed,messageId);
 		}
 
 		[WebMethod]

@@ -265,7 +265,9 @@ namespace PushRelayWebservice {
 		// Just simple convert the local filename to the filename accessible by other systems
 		public static string getSharedFilename(string filename) {
 			int index=filename.IndexOf(Constants.COLON);
-			filename=filename.Remove(index-1,Constants.DRIVEPATHCOUNT); // Remove the drive letter as the file is accessed through the configured ip address instead of the local drive
+			if (index>0) {
+				filename=filename.Remove(index-1,Constants.DRIVEPATHCOUNT); // Remove the drive letter as the file is accessed through the configured ip address instead of the local drive
+			}
 			string newfilename = Constants.DOUBLE_BACKSLASH+ConfigurationSettings.AppSettings[Constants.IPADDRESS]+Constants.BACKSLASH+filename;
 			return newfilename;
 		}
