@@ -39,8 +39,10 @@ namespace PushRelayWebservice.Tests {
 
 		[Fact]
 		public void testPushMethodSavesTheSampleFeed() {
+			DateTime sent=DateTime.UtcNow;
 			string reply=XElement.Parse(get(Service+"/TestPushMethod")).Value;
 			Assert.Equal("Status: Success for Message ID: test.\nEvents: 10072,10189 has been processed by the Remote Infuse node.", reply);
+			Assert.True(File.GetLastWriteTimeUtc(savedPush("test"))>=sent);
 			XElement saved=XElement.Load(savedPush("test"));
 			Assert.True(XNode.DeepEquals(XElement.Load(source+"push.xml"), XElement.Parse(saved.Element("XmlData").Value)));
 		}
