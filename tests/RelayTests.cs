@@ -21,11 +21,12 @@ namespace PushRelayWebservice.Tests {
 		public void integrateDataFeedForEventsSavesPushAndForm() {
 			string id=newId();
 			Assert.Equal("Status: Success for Message ID: "+id+".\nEvents: 10072,10189 has been processed by the Remote Infuse node.", pushEvents(id));
-			XElement saved=XElement.Load(savedPush(id));
+			string file=savedPush(id);
+			XElement saved=XElement.Load(file);
 			Assert.Equal("10072,10189", saved.Element("Events").Value);
 			Assert.Equal("7", saved.Element("DatafeedId").Value);
 			Assert.Equal(Feed, saved.Element("XmlData").Value);
-			Assert.True(File.Exists(Path.ChangeExtension(savedPush(id),".html")));
+			Assert.True(File.Exists(Path.ChangeExtension(file,".html")));
 		}
 
 		[Fact]
@@ -42,9 +43,9 @@ namespace PushRelayWebservice.Tests {
 			DateTime sent=DateTime.UtcNow;
 			string reply=XElement.Parse(get(Service+"/TestPushMethod")).Value;
 			Assert.Equal("Status: Success for Message ID: test.\nEvents: 10072,10189 has been processed by the Remote Infuse node.", reply);
-			Assert.True(File.GetLastWriteTimeUtc(savedPush("test"))>=sent);
-			XElement saved=XElement.Load(savedPush("test"));
-			Assert.True(XNode.DeepEquals(XElement.Load(source+"push.xml"), XElement.Parse(saved.Element("XmlData").Value)));
+			string file=savedPush("test");
+			Assert.True(File.GetLastWriteTimeUtc(file)>=sent);
+			Assert.True(XNode.DeepEquals(XElement.Load(source+"push.xml"), XElement.Parse(XElement.Load(file).Element("XmlData").Value)));
 		}
 
 		[Fact]
@@ -104,9 +105,10 @@ namespace PushRelayWebservice.Tests {
 			string id=newId();
 			pushEvents(id);
 			// A folder whose name only begins with the push folder's is outside it
-			string outside=pushFolder+"old/"+Path.GetFileName(savedPush(id));
+			string file=savedPush(id);
+			string outside=pushFolder+"old/"+Path.GetFileName(file);
 			Directory.CreateDirectory(pushFolder+"old");
-			File.Copy(savedPush(id),outside);
+			File.Copy(file,outside);
 			string page=get(Relay+"SendPush.aspx");
 			string reply=postBack(page,("PushFilePathTextBox",outside),("SubmitButton","Send Push"));
 			Assert.Contains("The push file must be in the push folder.", reply);
