@@ -104,8 +104,8 @@ namespace PushRelayWebservice.Tests {
 		public void sendPushRefusesAFileOutsideThePushFolder() {
 			string id=newId();
 			pushEvents(id);
-			// A folder whose name only begins with the push folder's is outside it
 			string file=savedPush(id);
+			// A folder whose name only begins with the push folder's is outside it
 			string outside=pushFolder+"old/"+Path.GetFileName(file);
 			Directory.CreateDirectory(pushFolder+"old");
 			File.Copy(file,outside);
