@@ -78,6 +78,7 @@ namespace PushRelayWebservice {
 				xmlDataFeed=doc.InnerXml;
 			} catch (Exception ex) {
 				TraceWrapper.TraceError(ex.ToString());
+				throw;
 			}
 			string messageId="test";
 			return IntegrateDataFeedForEvents(eventIdArray,datafeedId, xmlDataFeed,messageId);

@@ -45,6 +45,7 @@ namespace PushRelayWebservice {
 				doc.Save(filename);
 			} catch (Exception ex) {
 				TraceWrapper.TraceError("Error while saving xml file: "+filename+" "+ex.ToString());
+				filename=string.Empty;
 			}
 			return filename;
 		}
@@ -125,21 +126,23 @@ namespace PushRelayWebservice {
 
 				// If you were able to store the saved push you should be able to read the saved files* to get the last X pushes from the feedtask to the webservice
 				if (Directory.Exists(path)) {
-					SortedList sortedList=new SortedList();
 					string[] fileList=Directory.GetFiles(path,Constants.WILDCARD+extn);
+					DateTime[] writeTimes=new DateTime[fileList.Length];
 					for (int i=0;i<fileList.Length;i++) {
 						FileInfo file=new FileInfo(fileList[i]);
-						sortedList.Add(file.LastWriteTime,fileList[i]);
+						writeTimes[i]=file.LastWriteTime;
 					}
+					// Files written at the same time both stay in the list
+					Array.Sort(writeTimes,fileList);
 
 					ArrayList requestedFiles=new ArrayList();
 					for(int i=0;i<numberOfFiles;i++) {
-						if (sortedList.Count-i-1<0) { 
+						if (fileList.Length-i-1<0) { 
 							break; 
 						}
-						string filename=(string)sortedList.GetByIndex(sortedList.Count-i-1);
+						string filename=fileList[fileList.Length-i-1];
 						
-						string filetimestamp=sortedList.GetKey(sortedList.Count-i-1).ToString();
+						string filetimestamp=writeTimes[fileList.Length-i-1].ToString();
 						requestedFiles.Add(filetimestamp+Constants.FILEIINFO_DELIMETER+filename);
 					}
 					return requestedFiles;
@@ -196,7 +199,7 @@ namespace PushRelayWebservice {
 
 						// Load xml data directly from the push
 						XmlDocument newDoc=new XmlDocument();
-						newDoc.Load(first.InnerText);
+						newDoc.LoadXml(first.InnerText);
 	
 						/* At this point you have all the data that was passed by the feedtask to you. 
 						 * The data is in standard form being under development to be forwarded via anotherpush to the datafeedprovider  
@@ -274,7 +277,7 @@ namespace PushRelayWebservice {
 
 		/// <summary>
 		/// used to generate the xml filename that the PushRelayWebservice Service will save
-		/// will save file in this pattern 2.27.2004_7h41m12s8ms.xml
+		/// will save file in this pattern 2.27.2004_7h41m12s8ms_[unique id].xml
 		/// </summary>
 		private static string getFileName() {
 			DateTime currentTime=System.DateTime.UtcNow;
@@ -282,7 +285,8 @@ namespace PushRelayWebservice {
 			string fileName=currentTime.Date.Month.ToString()+Constants.DATETIME_DELIMETER+currentTime.Date.Day.ToString()
 				+Constants.DATETIME_DELIMETER+currentTime.Date.Year.ToString()+Constants.FILENAME_DELIMITER
 				+currentTime.Hour.ToString()+Constants.HOUR+currentTime.Minute.ToString()+Constants.MINUTE
-				+currentTime.Second.ToString()+Constants.SECOND+currentTime.Millisecond.ToString()+Constants.MSECONDS+Constants.XML_FILE_EXTN;
+				+currentTime.Second.ToString()+Constants.SECOND+currentTime.Millisecond.ToString()+Constants.MSECONDS
+				+Constants.FILENAME_DELIMITER+Guid.NewGuid().ToString("N")+Constants.XML_FILE_EXTN;
 			return fileName;
 		}
 

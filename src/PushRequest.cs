@@ -16,8 +16,8 @@ namespace PushRelayWebservice {
 				// Step 1: Find all the datafeedprovider urls stored in the web.config file that will need to handle this event
 				string[] urlList=FindDataProviderURL(events[i],1);
 				TraceWrapper.TraceInfo("Got "+urlList.Length+" Url's to send the push.");
-				// Step 2: Use the DataFeedDataProvider webservice to send over the information
-				SendDataToDataProvider(events, datafeedId, xmlDataFeed, messageId, urlList);
+				// Step 2: Use the DataFeedDataProvider webservice to send over the information for this event
+				SendDataToDataProvider(new int[1]{events[i]}, datafeedId, xmlDataFeed, messageId, urlList);
 			}	
 			return "Attempted to send push to dataProvider";
 		}

@@ -104,8 +104,7 @@ namespace PushRelayWebservice
 			for(int i=0; i<eventListBox.Items.Count; i++)
 			{
 				// When nothing is selected every listed event is sent; otherwise only the selected
-				// ones. Entries past count stay zero, so the array always has one slot per listed
-				// event.
+				// ones.
 				if( (eventListBox.SelectedItem == null) || eventListBox.Items[i].Selected)
 				{
 					// List values are the event ids as strings; a non-numeric entry throws here.
@@ -113,6 +112,7 @@ namespace PushRelayWebservice
 					count++;
 				}
 			}
+			Array.Resize(ref selectedEventIds, count);
 
 			// Feed id 1 is used when the file has no feed id element.
 			int dataFeedId = 1;

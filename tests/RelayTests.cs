@@ -30,6 +30,21 @@ namespace PushRelayWebservice.Tests {
 		}
 
 		[Fact]
+		public void pushesSentTogetherAreEachSaved() {
+			string[] ids=Enumerable.Range(0,20).Select(i => newId()).ToArray();
+			Thread[] senders=ids.Select(id => new Thread(() => pushEvents(id))).ToArray();
+			Array.ForEach(senders,sender => sender.Start());
+			Array.ForEach(senders,sender => sender.Join());
+			string[] saved=Directory.GetFiles(pushFolder,"*.xml").Where(f => ids.Any(File.ReadAllText(f).Contains)).ToArray();
+			// Gone before the assert, as pushes saved together share their write time
+			foreach (string file in saved) {
+				File.Delete(file);
+				File.Delete(Path.ChangeExtension(file,".html"));
+			}
+			Assert.Equal(ids.Length, saved.Length);
+		}
+
+		[Fact]
 		public void integrateDataFeedForEventSavesItsOneEvent() {
 			string id=newId();
 			string reply=soap("IntegrateDataFeedForEvent","<eventId>10189</eventId><datafeedId>7</datafeedId><xmlDataFeed>"
@@ -56,7 +71,7 @@ namespace PushRelayWebservice.Tests {
 			// A browser decodes the textarea's entities when it posts the form
 			string push=WebUtility.HtmlDecode(Regex.Match(form,"<textarea[^>]*>(.*)</textarea>",RegexOptions.Singleline).Groups[1].Value);
 			post(Regex.Match(form,"action='([^']*)'").Groups[1].Value,("push",push));
-			Assert.Equal(new[]{relayed("10072,10189",id),relayed("10072,10189",id)}, answers(id));
+			Assert.Equal(new[]{relayed("10072",id),relayed("10189",id)}, answers(id));
 		}
 
 		// Covers job 5 and its rule: only the newest NumberOfPushesToDisplay forms, newest first
@@ -70,6 +85,19 @@ namespace PushRelayWebservice.Tests {
 				.Select(f => @"\\"+setting("IpAddress")+@"\"+f);
 			var listed=Regex.Matches(get(Service+"/GetLastFewPushes"),"<A href='([^']*)'>").Select(m => m.Groups[1].Value);
 			Assert.Equal(newest, listed);
+		}
+
+		[Fact]
+		public void getLastFewPushesListsFormsWrittenAtTheSameTime() {
+			string first=newId(), second=newId();
+			pushEvents(first);
+			pushEvents(second);
+			string[] forms={Path.ChangeExtension(savedPush(first),".html"),Path.ChangeExtension(savedPush(second),".html")};
+			File.SetLastWriteTimeUtc(forms[0],File.GetLastWriteTimeUtc(forms[1]));
+			string listed=get(Service+"/GetLastFewPushes");
+			// Gone before the asserts, so that no other test meets the shared write time
+			Array.ForEach(forms,File.Delete);
+			Assert.All(forms, form => Assert.Contains(form, listed));
 		}
 
 		[Fact]
@@ -88,7 +116,7 @@ namespace PushRelayWebservice.Tests {
 			string page=get(Relay+"SendPush.aspx");
 			string reply=postBack(page,("PushFilePathTextBox",input(page,"PushFilePathTextBox")),("SubmitButton","Send Push"));
 			Assert.StartsWith("Attempted to send push to dataProvider", reply);
-			Assert.Equal(new[]{relayed("10072,10189",id),relayed("10072,10189",id)}, answers(id));
+			Assert.Equal(new[]{relayed("10072",id),relayed("10189",id)}, answers(id));
 		}
 
 		[Fact]
@@ -97,7 +125,7 @@ namespace PushRelayWebservice.Tests {
 			pushEvents(id);
 			string page=get(Relay+"SendPush.aspx");
 			postBack(page,("PushFilePathTextBox",input(page,"PushFilePathTextBox")),("eventListBox","10189"),("SubmitButton","Send Push"));
-			Assert.StartsWith("Data provider got events 10189,", Assert.Single(answers(id)));
+			Assert.Equal(relayed("10189",id), Assert.Single(answers(id)));
 		}
 
 		[Fact]
@@ -120,7 +148,7 @@ namespace PushRelayWebservice.Tests {
 			string id=newId();
 			post(Service+"/SendPushFromString",("push","<Push><Events>77777,10072</Events><DatafeedId>7</DatafeedId><XmlData>"
 				+Feed+"</XmlData><MessageId>"+id+"</MessageId></Push>"));
-			Assert.Equal(new[]{relayed("77777,10072",id)}, answers(id));
+			Assert.Equal(new[]{relayed("10072",id)}, answers(id));
 		}
 
 		[Fact]
