@@ -35,8 +35,7 @@ namespace PushRelayWebservice {
 				}
 
 				//Step 4: Initialize the file name
-				string fileName=getFileName();
-				filename=path+fileName;
+				filename=path+getFileName();
 
 				//Step 5: Save the file on disk
 				XmlDocument doc=new XmlDocument();
@@ -68,8 +67,7 @@ namespace PushRelayWebservice {
 				}
 
 				//Step 4: Initialize the file name
-				string fileName=getFileName();
-				filename=path+fileName;
+				filename=path+getFileName();
 
 				TraceWrapper.TraceInfo("Writing push to file: "+filename);
 				//Step 5: Save the file on disk
@@ -129,8 +127,7 @@ namespace PushRelayWebservice {
 					string[] fileList=Directory.GetFiles(path,Constants.WILDCARD+extn);
 					DateTime[] writeTimes=new DateTime[fileList.Length];
 					for (int i=0;i<fileList.Length;i++) {
-						FileInfo file=new FileInfo(fileList[i]);
-						writeTimes[i]=file.LastWriteTime;
+						writeTimes[i]=new FileInfo(fileList[i]).LastWriteTime;
 					}
 					// Files written at the same time both stay in the list
 					Array.Sort(writeTimes,fileList);
@@ -171,10 +168,8 @@ namespace PushRelayWebservice {
 					// You might wish to update this line based on the format of your push file
 					XmlNodeList events=doc.GetElementsByTagName(Constants.EVENTS_NODE);	
 					if (events.Count>0) {
-						XmlNode first=(XmlNode)events[0];
-
 						// We are using the ',' character as the event string delimiter. You could use whatever you choose
-						return first.InnerText.Split(Constants.EVENTS_DELIMITER.ToCharArray());
+						return events[0].InnerText.Split(Constants.EVENTS_DELIMITER.ToCharArray());
 					}
 				} else {
 					TraceWrapper.TraceInfo(filename+" does not exist.");
@@ -195,11 +190,9 @@ namespace PushRelayWebservice {
 					// You might wish to update this line based on the format of your push file
 					XmlNodeList dataNode=doc.GetElementsByTagName(Constants.XMLDATA_NODE);	
 					if (dataNode.Count>0) {
-						XmlNode first=(XmlNode)dataNode[0];
-
 						// Load xml data directly from the push
 						XmlDocument newDoc=new XmlDocument();
-						newDoc.LoadXml(first.InnerText);
+						newDoc.LoadXml(dataNode[0].InnerText);
 	
 						/* At this point you have all the data that was passed by the feedtask to you. 
 						 * The data is in standard form being under development to be forwarded via anotherpush to the datafeedprovider  
@@ -257,8 +250,7 @@ namespace PushRelayWebservice {
 					messageId=msgidNodeList[0].InnerText;
 				}
 
-				pushInfo info=new pushInfo(eventids, datafeedid, xmlData,messageId);
-				return info;
+				return new pushInfo(eventids, datafeedid, xmlData,messageId);
 			} catch (Exception ex) {
 				TraceWrapper.TraceError("Error while extracting info from push: "+ex.ToString());
 			}
@@ -271,8 +263,7 @@ namespace PushRelayWebservice {
 			if (index>0) {
 				filename=filename.Remove(index-1,Constants.DRIVEPATHCOUNT); // Remove the drive letter as the file is accessed through the configured ip address instead of the local drive
 			}
-			string newfilename = Constants.DOUBLE_BACKSLASH+ConfigurationSettings.AppSettings[Constants.IPADDRESS]+Constants.BACKSLASH+filename;
-			return newfilename;
+			return Constants.DOUBLE_BACKSLASH+ConfigurationSettings.AppSettings[Constants.IPADDRESS]+Constants.BACKSLASH+filename;
 		}
 
 		/// <summary>
@@ -282,12 +273,11 @@ namespace PushRelayWebservice {
 		private static string getFileName() {
 			DateTime currentTime=System.DateTime.UtcNow;
 			//Used for file naming during push saving
-			string fileName=currentTime.Date.Month.ToString()+Constants.DATETIME_DELIMETER+currentTime.Date.Day.ToString()
+			return currentTime.Date.Month.ToString()+Constants.DATETIME_DELIMETER+currentTime.Date.Day.ToString()
 				+Constants.DATETIME_DELIMETER+currentTime.Date.Year.ToString()+Constants.FILENAME_DELIMITER
 				+currentTime.Hour.ToString()+Constants.HOUR+currentTime.Minute.ToString()+Constants.MINUTE
 				+currentTime.Second.ToString()+Constants.SECOND+currentTime.Millisecond.ToString()+Constants.MSECONDS
 				+Constants.FILENAME_DELIMITER+Guid.NewGuid().ToString("N")+Constants.XML_FILE_EXTN;
-			return fileName;
 		}
 
 		public struct pushInfo {

@@ -39,8 +39,7 @@ namespace PushRelayWebservice {
 				return new string[0];
 			}
 			// Split the return list by the delimeter: Urls received in this format - http://url/webservice1.asmx,http://url/webservice2.asmx
-			string[] dataproviderURL=urlList.Split(Constants.URL_DELIMITER_CHARACTER);
-			return dataproviderURL;
+			return urlList.Split(Constants.URL_DELIMITER_CHARACTER);
 		}
 		
 		// This function will take the raw data received from the feedtask(push) and forward it to the data provider webservice running at the URLs received
