@@ -22,13 +22,13 @@ namespace PushRelayWebservice
 		{
 			if(!IsPostBack)
 			{
-				System.Collections.ArrayList arr = FileOperations.findLatestPushFile(Constants.LATEST_PUSH_INDX, Constants.XML_FILE_EXTN);
+				System.Collections.ArrayList latestFiles = FileOperations.findLatestPushFile(Constants.LATEST_PUSH_INDX, Constants.XML_FILE_EXTN);
 				string[] latestFileNameandTime;
-				if(arr.Count > 0)
+				if(latestFiles.Count > 0)
 				{
 					// Entries are the file name and time joined by a delimiter; only the name part
 					// is kept.
-					latestFileNameandTime = ((string)arr[0]).Split(Constants.FILEIINFO_DELIMETER.ToCharArray());
+					latestFileNameandTime = ((string)latestFiles[0]).Split(Constants.FILEIINFO_DELIMETER.ToCharArray());
 					PushFilePathTextBox.Text = latestFileNameandTime[Constants.FILENAME_POS];
 				}
 				else
@@ -94,8 +94,7 @@ namespace PushRelayWebservice
 			XmlNodeList nodeList = xmldoc.GetElementsByTagName(Constants.XMLDATA_NODE);
 			if(nodeList.Count > 0)
 			{
-				XmlElement message = (XmlElement)nodeList[0];
-				messageString = message.InnerText;
+				messageString = nodeList[0].InnerText;
 			}
 
 
@@ -121,16 +120,14 @@ namespace PushRelayWebservice
 
 			if(dataFeedIdNodeList.Count > 0)
 			{
-				XmlElement dataFeedIdElement = (XmlElement)dataFeedIdNodeList[0];
-				dataFeedId = Convert.ToInt32(dataFeedIdElement.InnerText);
+				dataFeedId = Convert.ToInt32(dataFeedIdNodeList[0].InnerText);
 			} 
 
 			string messageId = string.Empty;
 			XmlNodeList messageNodeList = xmldoc.GetElementsByTagName(Constants.MESSAGEID_NODE);
 			if(messageNodeList.Count > 0)
 			{
-				XmlElement messageIdElement = (XmlElement)messageNodeList[0];
-				messageId = messageIdElement.InnerText;
+				messageId = messageNodeList[0].InnerText;
 			} 
 	
 			string response = PushRequest.sendPush(selectedEventIds, dataFeedId, messageString, messageId);
