@@ -74,7 +74,7 @@ namespace PushRelayWebservice.Tests {
 			Assert.Equal(new[]{relayed("10072",id),relayed("10189",id)}, answers(id));
 		}
 
-		// Covers job 5 and its rule: only the newest NumberOfPushesToDisplay forms, newest first
+		// Covers GetLastFewPushes and its rule: only the newest NumberOfPushesToDisplay forms, newest first
 		[Fact]
 		public void getLastFewPushesListsTheNewestForms() {
 			int shown=int.Parse(setting("NumberOfPushesToDisplay"));
